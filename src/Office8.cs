@@ -1,0 +1,77 @@
+using UnityEngine;
+
+/// <summary>
+/// 办公室卡牌：为2200+分数获得“延长使用寿命计划”
+/// </summary>
+class Office8 : CardEvent
+{
+    /// <summary>
+    /// Overall score needed at the moment of winning; the check is inclusive.
+    /// </summary>
+    [SerializeField]
+    private int m_scoreThreshold;
+
+    /// <summary>
+    /// Format string for the description; {0} is replaced with the card's name.
+    /// </summary>
+    [SerializeField]
+    private string m_rawDescription;
+
+    #region 覆写
+
+    /// <summary>
+    /// 相关触发器启用时会被调用，不严格要求只能添加事件一次
+    /// </summary>
+    public override void OnEnabled()
+    {
+        // The card is checked only on a win, so no state is saved.
+        Game.Singleton.OnGameWinEvent += OnGameWinEvent;
+    }
+
+    /// <summary>
+    /// 相关触发器取消启用时会被调用，不严格要求只能取消监听一次
+    /// </summary>
+    public override void OnDisabled()
+    {
+        Game.Singleton.OnGameWinEvent -= OnGameWinEvent;
+    }
+
+    public override void DoEvent()
+    {
+        // The group and index must match GetDescription and IsCardEnabled.
+        CardManager.Singleton.EnableCard(CardType.Office, 8);
+    }
+    
+    public override string GetDescription()
+    {
+        CardData data = CardDataManager.Singleton.GetCardData(CardType.Office, 8);
+        return string.Format(m_rawDescription, data.Name);
+    }
+
+    #endregion
+    /// <summary>
+    /// 判定卡牌是否已经启用
+    /// </summary>
+    /// <returns></returns>
+    protected override bool IsCardEnabled()
+    {
+        return CardManager.Singleton.IsCardEnabled(CardType.Office, 8);
+    }
+    #region 私有
+    private void OnGameWinEvent()
+    {
+        // A final overall score equal to the threshold also qualifies.
+        if (GameScore.Singleton.OverallScore >= m_scoreThreshold)
+        {
+            EventManager.Singleton.RequestEventTrigger(this);
+        }
+    }
+    public override void OnSave(ConfigDataContainer data)
+    {
+    }
+
+    public override void OnLoad(ConfigDataContainer data)
+    {
+    }
+    #endregion
+}

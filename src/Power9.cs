@@ -1,0 +1,46 @@
+using UnityEngine;
+
+/// <summary>
+/// Unlocks Power card 9 on a game win whose overall score reaches m_scoreThreshold.
+/// </summary>
+class Power9 : CardEvent {
+	[SerializeField]
+	int					m_scoreThreshold;
+	[SerializeField]
+	string					m_rawDescription;
+
+	public override void OnEnabled() {
+		Game.Singleton.OnGameWinEvent += OnGameWinEvent;
+	}
+
+	public override void OnDisabled() {
+		Game.Singleton.OnGameWinEvent -= OnGameWinEvent;
+	}
+	
+	void OnGameWinEvent() {
+		if (GameScore.Singleton.OverallScore >= m_scoreThreshold) {
+			// The trigger is requested through RequestEventTrigger rather than fired with
+			// OnEventTrigger.
+			EventManager.Singleton.RequestEventTrigger(this);
+		}
+	}
+
+	public override void DoEvent() {
+		CardManager.Singleton.EnableCard(CardType.Power, 9);
+	}
+	
+	public override string GetDescription() {
+		CardData		cardData			= CardDataManager.Singleton.GetCardData(CardType.Power, 9);
+		return string.Format(m_rawDescription, cardData.Name);
+	}
+
+	protected override bool IsCardEnabled() {
+		return CardManager.Singleton.IsCardEnabled(CardType.Power, 9);
+	}
+
+	public override void OnSave(ConfigDataContainer data) {
+	}
+	
+	public override void OnLoad(ConfigDataContainer data) {
+	}
+}
