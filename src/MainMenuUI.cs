@@ -46,8 +46,8 @@ class MainMenuUI : MonoBehaviour
     bool m_isSoundOn = true;
 
     /// <summary>
-    /// Only six buttons are wired here; the leaderboard and setting buttons get no click handler,
-    /// so OnGameLeaderboard and OnGameSetting are not reached from this class.
+    /// Only six buttons are wired here; the scene wires the leaderboard and setting buttons to
+    /// OnGameLeaderboard and OnGameSetting.
     /// </summary>
     void Awake()
     {
@@ -79,6 +79,8 @@ class MainMenuUI : MonoBehaviour
         UpdateMusicButton();
         m_isSoundOn = PersistentGameData.Singleton.GetFloat("sound_volume", 1.0f) > 0.0f;
         UpdateSoundButton();
+
+        StartCoroutine(MenuEffectCoroutine());
     }
 
     void OnNewGame()
