@@ -122,7 +122,10 @@ static class Inspector
     /// <summary>A new instance of a [Serializable] class, its fields set from name/value pairs.</summary>
     public static object New(Type type, params object[] pairs)
     {
-        object o = Activator.CreateInstance(type, true);
+        // As the engine deserializes: without running a constructor when there is no parameterless one.
+        object o = type.GetConstructor(AnyInstance, null, Type.EmptyTypes, null) != null
+            ? Activator.CreateInstance(type, true)
+            : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
         SetAll(o, pairs);
         return o;
     }

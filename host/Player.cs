@@ -150,14 +150,84 @@ class Player
         go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
     }
 
+    /// <summary>A touch: the pointer goes down over the object, stays a frame and comes up, for
+    /// TouchManager to take as a press. NAME#N is the N-th active object of that name, in the order they
+    /// were made (the map's tiles share one name).</summary>
     void Tap(string name)
     {
-        m_out.WriteLine("tap: no touch input in this scene");
+        Vector3 screen;
+        if (!PointerTarget(name, out screen))
+        {
+            return;
+        }
+        Input.SetPointer(screen, true);
+        Engine.Step(FrameTime);
+        Input.SetPointer(screen, false);
     }
 
+    /// <summary>A finger drawn across half the screen, through its middle, in that direction over
+    /// several frames: a drag for TouchManager.</summary>
     void Swipe(string direction)
     {
-        m_out.WriteLine("swipe: no touch input in this scene");
+        Vector3 move;
+        switch (direction)
+        {
+            case "up": move = Vector3.up; break;
+            case "down": move = Vector3.down; break;
+            case "left": move = Vector3.left; break;
+            case "right": move = Vector3.right; break;
+            default:
+                m_out.WriteLine("swipe: up, down, left or right");
+                return;
+        }
+        const int frames = 5;
+        move *= Screen.height / 2f;
+        Vector3 start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f) - move / 2f;
+        Input.SetPointer(start, true);
+        Engine.Step(FrameTime);
+        for (int i = 1; i <= frames; i++)
+        {
+            Input.SetPointer(start + move * i / frames, true);
+            Engine.Step(FrameTime);
+        }
+        Input.SetPointer(start + move, false);
+    }
+
+    /// <summary>Where the named object is on the screen: through the main camera, or the ngui camera
+    /// for an object on the NGUI layer. False, with a line said, when there is none or it is off screen.</summary>
+    bool PointerTarget(string name, out Vector3 screen)
+    {
+        screen = Vector3.zero;
+        string path = name;
+        int n = 1;
+        int hash = name.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n))
+        {
+            path = name.Substring(0, hash);
+        }
+        GameObject go = Engine.SceneObjects()
+            .Where(o => o.activeInHierarchy && ("/" + PathOf(o.transform)).EndsWith("/" + path.Trim('/')))
+            .Skip(n - 1).FirstOrDefault();
+        if (go == null)
+        {
+            m_out.WriteLine("no active object named " + name);
+            return false;
+        }
+        GameObject nguiCamera = GameObject.Find("ngui_camera");
+        Camera camera = go.layer == LayerMask.NameToLayer("NGUI") && nguiCamera != null ? nguiCamera.GetComponent<Camera>() : Camera.main;
+        if (camera == null)
+        {
+            m_out.WriteLine("no camera sees " + name);
+            return false;
+        }
+        screen = camera.WorldToScreenPoint(go.transform.position);
+        screen.z = 0f;
+        if (screen.x < 0f || screen.x > Screen.width || screen.y < 0f || screen.y > Screen.height)
+        {
+            m_out.WriteLine(name + " is off screen");
+            return false;
+        }
+        return true;
     }
 
     /// <summary>NGUI's drag messages: OnDragStart, OnDrag with the delta, OnDragEnd.</summary>
@@ -217,6 +287,10 @@ class Player
             string path = PathOf(go.transform);
             foreach (Component c in go.GetComponents<Component>())
             {
+                if (c is UIWidget && ((UIWidget)c).alpha <= 0f)
+                {
+                    continue;
+                }
                 if (c is UILabel)
                 {
                     sb.AppendLine("label  " + path + ": " + ((UILabel)c).text);

@@ -39,7 +39,7 @@ static partial class Scenes
     public static UIButton Button(GameObject parent, string name, string text, string spriteName = "button")
     {
         UISprite sprite = Sprite(parent, name, spriteName, 160, 60);
-        sprite.gameObject.AddComponent<BoxCollider>();
+        sprite.gameObject.AddComponent<BoxCollider>().size = new Vector3(160f, 60f, 0f);
         UIButton button = sprite.gameObject.AddComponent<UIButton>();
         if (text != null)
         {
@@ -204,9 +204,18 @@ static partial class Scenes
             "m_soundVolumeSlider", Slider(go, "SoundVolume"));
     }
 
-    // ------------------------------------------------------------------ the game
-
-    static void GameScene()
+    /// <summary>A confirm panel: indicator, info text, money label and the confirm, money-confirm and
+    /// cancel buttons.</summary>
+    public static OperationObjectBaseConfirmUI ConfirmUI(GameObject parent, string name, bool active = true)
     {
+        GameObject go = Go(name, parent, active);
+        return Add<OperationObjectBaseConfirmUI>(go,
+            "m_indicator", Sprite(go, "Indicator", "info_man"),
+            "m_info", Label(go, "Info", ""),
+            "m_money", Label(go, "Money", ""),
+            "m_confirm", Button(go, "Confirm", "OK"),
+            "m_confirmMoney", Button(go, "ConfirmMoney", "Pay"),
+            "m_cancel", Button(go, "Cancel", "Cancel"),
+            "m_mode", OperationObjectBaseConfirmUI.ConfirmMode.Confirm);
     }
 }

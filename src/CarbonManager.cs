@@ -179,7 +179,7 @@ class CarbonManager : MonoBehaviour,ISaveable {
     }
     /// <summary>
     /// A surplus is sold at the sell price and a deficit is paid at the buy price. Input stays
-    /// locked until the turn UI is hidden.
+    /// locked until the turn UI is shown again.
     /// </summary>
     IEnumerator BuyOrSellCarbonCoroutine() {
         EnableGameState(false);
@@ -206,7 +206,7 @@ class CarbonManager : MonoBehaviour,ISaveable {
                 1.5f);
         }
         Game.Singleton.ShowGameUI(true);
-        while(Game.Singleton.GameTurnUIState != NextTurnUI.TurnUIState.Hide) {
+        while(Game.Singleton.GameTurnUIState != Game.UIState.Showed) {
             yield return null;
         }
         EnableGameState(true);

@@ -247,7 +247,7 @@ class CardManager : MonoBehaviour
         return card.Enabled;
     }
 
-    public void EnableCard(CardType type, int id, bool enable)
+    public void EnableCard(CardType type, int id, bool enable = true)
     {
         Card card = GetCard(type, id);
         AssertUtil.Assert(card != null);

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 #if UNITY_EDITOR
-using UnityEditor;
 #endif // #if UNITY_EDITOR
 
 /// <summary>

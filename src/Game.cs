@@ -939,14 +939,14 @@ class Game : MonoBehaviour, ISaveable
     }
 
     /// <summary>
-    /// Repeated requests for the current end state are ignored. A request made while the tween is
-    /// still running trips the assert.
+    /// Requests for the state the panel is in, or is moving to, are ignored. A reverse request made
+    /// while the tween is still running trips the assert.
     /// </summary>
     private void ShowGameInfo(bool show)
     {
-        if (show && GameInfoUIState == UIState.Showed)
+        if (show && (GameInfoUIState == UIState.Showed || GameInfoUIState == UIState.Showing))
             return;
-        if (!show && GameInfoUIState == UIState.Hided)
+        if (!show && (GameInfoUIState == UIState.Hided || GameInfoUIState == UIState.Hiding))
             return;
 
         if (show)
@@ -981,9 +981,9 @@ class Game : MonoBehaviour, ISaveable
     /// </summary>
     private void ShowGameTurn(bool show)
     {
-        if (show && GameTurnUIState == UIState.Showed)
+        if (show && (GameTurnUIState == UIState.Showed || GameTurnUIState == UIState.Showing))
             return;
-        if (!show && GameTurnUIState == UIState.Hided)
+        if (!show && (GameTurnUIState == UIState.Hided || GameTurnUIState == UIState.Hiding))
             return;
 
         GameObject button = m_turnUI.TurnButton;

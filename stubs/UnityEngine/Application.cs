@@ -70,6 +70,14 @@ namespace UnityEngine
         public static void ResetPaths() { s_persistentDataPath = null; }
 
         public static void Quit() { Engine.Quit(); }
+
+        /// <summary>Nothing is rendered: writes a blank PNG of the screen's size times the scale.</summary>
+        public static void CaptureScreenshot(string filename, int superSize)
+        {
+            int scale = Math.Max(1, superSize);
+            Texture2D shot = new Texture2D(Screen.width * scale, Screen.height * scale, TextureFormat.RGB24, false);
+            File.WriteAllBytes(Path.Combine(persistentDataPath, filename), shot.EncodeToPNG());
+        }
     }
 
     public static class Time

@@ -12,10 +12,18 @@ namespace UnityEngine
         bool m_Enabled = true;
         [SerializeField]
         int m_SortingOrder;
+        [SerializeField]
+        string m_SortingLayerName = "Default";
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
+        public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
+
         public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
+    }
+
+    public class MeshRenderer : Renderer
+    {
     }
 
     /// <summary>Art is not rebuilt: a sprite is a blank placeholder with a name and a size in pixels.</summary>

@@ -82,6 +82,13 @@ namespace UnityEngine
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+
+        /// <summary>The unsigned angle in degrees, 0 to 180.</summary>
+        public static float Angle(Vector3 from, Vector3 to)
+        {
+            float m = from.magnitude * to.magnitude;
+            return m < 1e-10f ? 0f : Mathf.Acos(Mathf.Clamp(Dot(from, to) / m, -1f, 1f)) * Mathf.Rad2Deg;
+        }
         public static Vector3 Cross(Vector3 a, Vector3 b)
         {
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
