@@ -42,6 +42,21 @@ class Session : IDisposable
         return this;
     }
 
+    /// <summary>From the main menu into a new game: a name, the tips, then the tutorial closed.</summary>
+    public Session ToNewGame()
+    {
+        ToMainMenu();
+        Do("click NewGame", "wait 3", "type Name Ann", "wait 6", "click TutorialUI/Close");
+        Assert.Contains("button UI Root/TurnUI/NextTurn\n", Look().Replace("\r", ""));
+        return this;
+    }
+
+    /// <summary>Ends the month: the turn button, its confirmation, and the turn's presentation.</summary>
+    public void NextTurn()
+    {
+        Do("click NextTurn", "click TurnUI/ConfirmUI/Confirm", "wait 3");
+    }
+
     /// <summary>A new program on the same data folder.</summary>
     public void Restart()
     {
