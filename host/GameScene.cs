@@ -43,7 +43,7 @@ static partial class Scenes
         Add<Game>(game.gameObject,
             "m_money", 3000f,
             "m_population", 5000,
-            "m_maxTurnCount", 12,
+            "m_maxTurnCount", 24,
             "m_localBodyRates", 0.05f,
             "m_lowerPopulationThreshold", 1000f,
             "m_powerMarketPriceRange", new Vector2(2f, 4f),
@@ -65,7 +65,7 @@ static partial class Scenes
             "m_turnUI", turnUI,
             "m_infoUI", infoUI,
             "m_modeUI", modeUI,
-            "m_newRoundInfo", "A new term as mayor begins.",
+            "m_newRoundInfo", "A new month begins.",
             "m_winMessage", "Your term is over, and the city thrived!",
             "m_loseMessage", "The city has failed.",
             "m_loadGameMessage", "Loading your saved city...",
@@ -99,6 +99,7 @@ static partial class Scenes
         {
             t.gameObject.layer = LayerMask.NameToLayer("NGUI");
         }
+        GameSceneDecor();
     }
 
     /// <summary>Where the UI Root and its camera stand, away from the map.</summary>

@@ -111,6 +111,16 @@ static partial class Scenes
             "m_descInfo", "Power, money and carbon: how well can you run a city?",
             "m_siteInfo", "City Energy Game");
 
+        Sounds(GameSoundNames);
+        GameEvents();
+        CardEvents();
+    }
+
+    /// <summary>The scene's SoundManager: a minute of looping music that fades in and out over 2
+    /// seconds, a clip of a second for each named sound, and four sources to play them on. Returns the
+    /// music's source.</summary>
+    static AudioSource Sounds(string[] names)
+    {
         GameObject sound = Go("SoundManager");
         AudioSource music = Go("Music", sound).AddComponent<AudioSource>();
         music.clip = new AudioClip("music", 60f);
@@ -120,10 +130,10 @@ static partial class Scenes
         {
             effects[i] = Go("Effect" + (i + 1), sound).AddComponent<AudioSource>();
         }
-        object[] clips = new object[GameSoundNames.Length];
+        object[] clips = new object[names.Length];
         for (int i = 0; i < clips.Length; i++)
         {
-            clips[i] = new AudioClip(GameSoundNames[i], 1f);
+            clips[i] = new AudioClip(names[i], 1f);
         }
         Add<SoundManager>(sound,
             "m_backgroundMusic", music,
@@ -131,6 +141,7 @@ static partial class Scenes
             "m_fadeOutTime", 2f,
             "m_soundsData", clips,
             "m_soundsSource", effects);
+        return music;
     }
 
     // ------------------------------------------------------------------ carbon market
@@ -293,8 +304,9 @@ static partial class Scenes
 
     // ------------------------------------------------------------------ events
 
-    /// <summary>A tab and a page of this month's events for each event type (with previous/next arrows
-    /// but for All), and the city statistics; the panel starts hidden.</summary>
+    /// <summary>A tab and a page for each event type: the All page holds the city's statistics (the
+    /// grid that the panel never clears), the others this month's events of their type with
+    /// previous/next arrows. The panel starts hidden.</summary>
     static GameEventUI EventUI(GameObject ui)
     {
         GameObject go = Go("EventUI", ui, false);
@@ -306,14 +318,19 @@ static partial class Scenes
         // The four types in EventType order.
         object[] grids = new object[4];
         object[] tabs = new object[4];
+        GameObject stats = null;
         for (int i = 0; i < 4; i++)
         {
             EventType type = (EventType)i;
             GameObject page = Go(type + "EventPage", go);
             Place(page.transform, 0f, 150f);
-            GameObject grid = CentredGrid(page, type + "Event", 800f, 800, 120);
+            GameObject grid = CentredGrid(page, type + "Event", type == EventType.All ? 160f : 800f, 1100, 400);
             GameEventIndicatorUI arrows = null;
-            if (type != EventType.All)
+            if (type == EventType.All)
+            {
+                stats = grid;
+            }
+            else
             {
                 GameObject arrowsGo = Go(type + "Arrows", page);
                 UISprite previous = Sprite(arrowsGo, "PreviousEvent", "arrow_left", 40, 40);
@@ -327,23 +344,24 @@ static partial class Scenes
                     "m_preEventSprite", previous,
                     "m_postEventSprite", next);
             }
-            GameTypeSelectUI tab = TypeSelectUI(go, type + "Events", type.ToString(), 2, page, i == 0);
+            GameTypeSelectUI tab = TypeSelectUI(go, type + "Events", type == EventType.All ? "City" : type.ToString(), 2, page, i == 0);
             Place(tab, -225f + i * 150f, 270f);
             tabs[i] = tab;
             grids[i] = Elem(eventUI, "m_eventTypeGrids", "type", type, "typeUI", tab, "indicatorUI", arrows, "grid", grid);
         }
 
-        GameObject stats = Go("Statistics", go);
-        Place(stats.transform, 0f, -120f);
-        CircularDiagramUI population = Diagram(stats, "Population", "Growth to the next level", -450f, 0f,
+        // The statistics, in the order the grid lays them out.
+        CircularDiagramUI population = Diagram(stats, "Population", "Growth to the next level",
             "Tourism", "GrowthRate", "People");
-        CircularDiagramUI pollution = Diagram(stats, "CleanAir", "Clean air", -300f, 0f,
+        CircularDiagramUI pollution = Diagram(stats, "CleanAir", "Clean air",
             "PollutionAdded", "PollutionRemoved");
-        CircularDiagramUI happiness = Diagram(stats, "Happiness", "Happiness", -150f, 0f,
+        CircularDiagramUI happiness = Diagram(stats, "Happiness", "Happiness",
             "PowerUnhappiness", "PollutionUnhappiness");
-        CircularDiagramUI income = Diagram(stats, "Income", "Income", 300f, 0f,
+        HistogramUI money = Histogram(stats, "Money", "Money this month", "Earned", "Spent");
+        HistogramUI power = Histogram(stats, "PowerBalance", "Power this month", "Produced", "Used");
+        CircularDiagramUI income = Diagram(stats, "Income", "Income",
             "FromTourism", "FromTaxes", "FromPowerSales", "FromGovernment");
-        CircularDiagramUI spending = Diagram(stats, "Spending", "Spending", 450f, 0f,
+        CircularDiagramUI spending = Diagram(stats, "Spending", "Spending",
             "OnPower", "OnFuel", "OnCarbon", "OnOther");
         // The pie charts fill their slices one over the other: each extra fill ends where the next
         // slice does.
@@ -359,18 +377,17 @@ static partial class Scenes
             "m_populationUI", population,
             "m_pollutionUI", pollution,
             "m_happinessUI", happiness,
-            "m_moneyUI", Histogram(stats, "Money", "Money this month", "Earned", "Spent", 0f),
-            "m_powerUI", Histogram(stats, "PowerBalance", "Power this month", "Produced", "Used", 150f),
+            "m_moneyUI", money,
+            "m_powerUI", power,
             "m_moneyEarnUI", income,
             "m_moneyCostUI", spending);
         return eventUI;
     }
 
     /// <summary>A round diagram: its title, fill, value, and the named extra labels in order.</summary>
-    static CircularDiagramUI Diagram(GameObject parent, string name, string title, float x, float y, params string[] extras)
+    static CircularDiagramUI Diagram(GameObject parent, string name, string title, params string[] extras)
     {
         GameObject go = Go(name, parent);
-        Place(go.transform, x, y);
         UILabel titleLabel = Label(go, "Title", title);
         Place(titleLabel, 0f, 90f);
         CircularDiagramUI diagram = Add<CircularDiagramUI>(go,
@@ -387,10 +404,9 @@ static partial class Scenes
     }
 
     /// <summary>Two bars side by side, each with its value label above it.</summary>
-    static HistogramUI Histogram(GameObject parent, string name, string title, string left, string right, float x)
+    static HistogramUI Histogram(GameObject parent, string name, string title, string left, string right)
     {
         GameObject go = Go(name, parent);
-        Place(go.transform, x, 0f);
         Place(Label(go, "Title", title), 0f, 90f);
         UISprite leftBar = Sprite(go, left + "Bar", "bar_fill", 30, 120);
         Place(leftBar, -30f, 0f);

@@ -66,7 +66,7 @@ static partial class Scenes
         Add<OperationObjectController>(Go("OperationObjectController"),
             "m_forestInitCountRange", new Vector2(200f, 500f),
             "m_logInfo", "Log the forest: each month takes wood and earns money, until the wood runs out.",
-            "m_prospectInfo", "Survey this land for coal or gas. It takes two months, and there is money for one survey only.",
+            "m_prospectInfo", "Survey this land for coal or gas. It takes two months, and only one survey can start each month.",
             "m_plantInfo", "Plant trees here. The forest grows wood and cleans the air.",
             "m_destroyInfo", "Pull the building down. No money comes back.",
             "m_cancelInfo", "Stop the work under way. The money spent does not come back.",
@@ -256,7 +256,19 @@ static partial class Scenes
 
     // ------------------------------------------------------------------ data tables
 
-    /// <summary>A sprite named after each base and build type; no display prefabs yet.</summary>
+    /// <summary>The buildings drawn by a display prefab (each has an animation controller) in place of
+    /// the tile's sprite.</summary>
+    static readonly BuildType[] AnimatedBuildTypes =
+    {
+        BuildType.CoalMine, BuildType.GasWell, BuildType.CoalPlant, BuildType.LargeCoalPlant,
+        BuildType.GasTurbinePlant, BuildType.LargeGasTurbinePlant, BuildType.NuclearPlant,
+        BuildType.SmallSolarFarm, BuildType.SolarFarm, BuildType.LargeSolarFarm, BuildType.WindFarm,
+        BuildType.LargeWindFarm, BuildType.HydroPlant, BuildType.GeothermalPlant, BuildType.TidalPlant,
+        BuildType.PaperMill, BuildType.CoGenPaperMill, BuildType.CoGenFarmland, BuildType.TouristPark,
+        BuildType.AmusementPark, BuildType.SkiResort, BuildType.DolphinWatching, BuildType.Dock,
+    };
+
+    /// <summary>A sprite named after each base and build type, and the animated buildings' display prefabs.</summary>
     static void DisplayData()
     {
         OperationObjectDisplayData display = Add<OperationObjectDisplayData>(Go("OperationObjectDisplayData"),
@@ -264,7 +276,16 @@ static partial class Scenes
         Set(display, "m_baseTypeDisplayDatas", BaseTypes().Select(t =>
             Elem(display, "m_baseTypeDisplayDatas", "baseType", t, "displaySprite", new Sprite(t.ToString(), 140, 100))).ToArray());
         Set(display, "m_buildTypeDisplayDatas", BuildTypes().Select(t =>
-            Elem(display, "m_buildTypeDisplayDatas", "buildType", t, "displaySprite", new Sprite(t.ToString(), 140, 100))).ToArray());
+            Elem(display, "m_buildTypeDisplayDatas", "buildType", t, "displaySprite", new Sprite(t.ToString(), 140, 100),
+                "displayPrefab", AnimatedBuildTypes.Contains(t) ? DisplayPrefab(t.ToString()) : null)).ToArray());
+    }
+
+    /// <summary>A building's display prefab: its picture, over the tile.</summary>
+    static GameObject DisplayPrefab(string name)
+    {
+        GameObject prefab = Go(name);
+        prefab.AddComponent<SpriteRenderer>().sprite = new Sprite(name, 140, 160);
+        return Engine.MakeAsset(prefab);
     }
 
     /// <summary>Every base type, None aside.</summary>

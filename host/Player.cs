@@ -273,7 +273,8 @@ class Player
         return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 
-    /// <summary>The screen: every active label with its text, button (enabled or not) and sprite.</summary>
+    /// <summary>The screen: every active label with its text, button (enabled or not), sprite, bar
+    /// and playing sound.</summary>
     public string Look()
     {
         StringBuilder sb = new StringBuilder();
@@ -295,6 +296,10 @@ class Player
                 {
                     sb.AppendLine("label  " + path + ": " + ((UILabel)c).text);
                 }
+                else if (c is TextMesh)
+                {
+                    sb.AppendLine("label  " + path + ": " + ((TextMesh)c).text);
+                }
                 else if (c is UIButton)
                 {
                     sb.AppendLine("button " + path + (((UIButton)c).isEnabled ? "" : " (disabled)"));
@@ -311,6 +316,11 @@ class Player
                 else if (c is UIProgressBar)
                 {
                     sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "bar    {0}: {1:0.00}", path, ((UIProgressBar)c).value));
+                }
+                else if (c is AudioSource && ((AudioSource)c).isPlaying)
+                {
+                    AudioSource source = (AudioSource)c;
+                    sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "sound  {0}: {1} (volume {2:0.00})", path, source.clip.name, source.volume));
                 }
             }
         }

@@ -15,6 +15,7 @@ static partial class Scenes
         Engine.RegisterScene("main_menu", MainMenu);
         Engine.RegisterScene("loading", Loading);
         Engine.RegisterScene("rendering_scene", GameScene);
+        DevScenes();
     }
 
     // ------------------------------------------------------------------ widgets
@@ -35,12 +36,14 @@ static partial class Scenes
         return sprite;
     }
 
-    /// <summary>An NGUI button: a sprite, a collider for the clicks, and a label child when text is given.</summary>
+    /// <summary>An NGUI button: a sprite, a collider for the clicks, the click sound (a SoundManager
+    /// of the scene plays it), and a label child when text is given.</summary>
     public static UIButton Button(GameObject parent, string name, string text, string spriteName = "button")
     {
         UISprite sprite = Sprite(parent, name, spriteName, 160, 60);
         sprite.gameObject.AddComponent<BoxCollider>().size = new Vector3(160f, 60f, 0f);
         UIButton button = sprite.gameObject.AddComponent<UIButton>();
+        Add<UIPlaySoundSimple>(sprite.gameObject, "m_soundName", "click");
         if (text != null)
         {
             Label(sprite.gameObject, "Label", text);
@@ -125,6 +128,14 @@ static partial class Scenes
 
         GameSettingUI settingUI = SettingUI(root);
 
+        // The menu's music and click sound. The helper sets the music's volume, and plays a preview
+        // at the new sound volume, as the settings change.
+        AudioSource backgroundMusic = Sounds(new[] { "click" });
+        GameObject helper = Go("SoundSettingHelper");
+        AudioSource preview = helper.AddComponent<AudioSource>();
+        preview.clip = new AudioClip("sound_preview", 2f);
+        Add<SoundSettingHelper>(helper, "m_music", backgroundMusic, "m_sound", preview);
+
         MainMenuUI mainMenu = Add<MainMenuUI>(Go("MainMenu"),
             "m_loadingSceneName", "loading",
             "m_gameSceneName", "rendering_scene",
@@ -204,17 +215,18 @@ static partial class Scenes
             "m_soundVolumeSlider", Slider(go, "SoundVolume"));
     }
 
-    /// <summary>A confirm panel: indicator, info text, money label and the confirm, money-confirm and
-    /// cancel buttons.</summary>
+    /// <summary>A confirm panel: indicator, info text, and the confirm, money-confirm (with its price
+    /// label) and cancel buttons.</summary>
     public static OperationObjectBaseConfirmUI ConfirmUI(GameObject parent, string name, bool active = true)
     {
         GameObject go = Go(name, parent, active);
+        UIButton confirmMoney = Button(go, "ConfirmMoney", "Pay");
         return Add<OperationObjectBaseConfirmUI>(go,
             "m_indicator", Sprite(go, "Indicator", "info_man"),
             "m_info", Label(go, "Info", ""),
-            "m_money", Label(go, "Money", ""),
+            "m_money", Label(confirmMoney.gameObject, "Money", ""),
             "m_confirm", Button(go, "Confirm", "OK"),
-            "m_confirmMoney", Button(go, "ConfirmMoney", "Pay"),
+            "m_confirmMoney", confirmMoney,
             "m_cancel", Button(go, "Cancel", "Cancel"),
             "m_mode", OperationObjectBaseConfirmUI.ConfirmMode.Confirm);
     }

@@ -78,7 +78,12 @@ internal class DisneyAmusementPark : Event
 
     public override void OnLoad(ConfigDataContainer data)
     {
-        // Only the count is restored. The turn-begin listener is not reattached here.
         m_currentEffectRoundCount = data.GetKeyInt("DisneyAmusementPark", "current_effect_round_count");
+        // A bonus still running swaps the listeners again, as the trigger did.
+        if (m_currentEffectRoundCount > 0)
+        {
+            OnDisabled();
+            Game.Singleton.OnNextTurnBeginEvent += OnNextTurnBeginEvent;
+        }
     }
 }

@@ -547,13 +547,14 @@ internal class OperationObject : MonoBehaviour
         }
 
         // The shared flag is set by whichever ring tween finishes first. If no ring button is
-        // enabled, nothing sets it and this loop never ends.
-        endFlag = false;
+        // enabled, there is nothing to wait for.
+        endFlag = true;
         float otherOpsDisplayTime = 0.5f;
         for (int i = 1; i < m_subobjects.Length; i++)
         {
             if (m_subobjects[i].Enabled)
             {
+                endFlag = false;
                 m_subobjects[i].gameObject.SetActive(true);
                 HOTween.From(m_subobjects[i].transform,
                              otherOpsDisplayTime,

@@ -11,8 +11,8 @@ class OperationObjectDataUI : MonoBehaviour
     UILabel m_value;
 
     /// <summary>
-    /// Counts (coal, gas, wood, turns) are shown as whole numbers, the other values with one
-    /// decimal.
+    /// Counts (coal, gas, wood, turns) are shown as whole numbers, tourism (a small share) with up
+    /// to four decimals, the other values with one decimal.
     /// </summary>
     public void SetData(OperationObjectDataUIType type, float value)
     {
@@ -30,7 +30,7 @@ class OperationObjectDataUI : MonoBehaviour
 
             case OperationObjectDataUIType.TourismInfluence:
                 m_icon.spriteName = "tourism";
-                m_value.text = value.ToString("F1");
+                m_value.text = value.ToString("0.####");
                 break;
 
             case OperationObjectDataUIType.PollutionInfluence:

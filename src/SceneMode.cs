@@ -673,6 +673,12 @@ internal sealed class SceneManager : MonoBehaviour
                 m_dragTweener.Pause();
             }
 
+            // A dialog or a new turn may have unselected the object since it was selected.
+            if (m_currentOperationObject != null && !m_currentOperationObject.Selected)
+            {
+                m_currentOperationObject = null;
+            }
+
             // 射线检测
             bool rayCast = false;
             Ray ray = Camera.main.ScreenPointToRay(touchPosition);

@@ -19,7 +19,7 @@ public class GameTests
             s.Do("click NewGame", "wait 1.5");
             string look = s.Look();
             Assert.Contains("label  UI Root/InputUI/Prompt: Your name, mayor?", look);
-            Assert.Contains("A new term as mayor begins.", look);
+            Assert.Contains("A new month begins.", look);
             Assert.Contains("button UI Root/TurnUI/NextTurn (disabled)", look);
 
             s.Do("type Name", "wait 2");
@@ -140,7 +140,7 @@ public class GameTests
     {
         using (Session s = new Session(1280, 720, setting).ToNewGame())
         {
-            s.NextTurn();
+            s.Do("click NextTurn", "click TurnUI/ConfirmUI/Confirm", "wait 3");
             Assert.Contains("label  UI Root/FailUI/Dialog/Info: " + text, s.Look());
             s.Do("click FailUI/Dialog/Confirm");
             Assert.EndsWith("[scene main_menu]", s.Output.Trim().Split('\n').Last(l => l.StartsWith("[scene")).Trim());

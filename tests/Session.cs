@@ -51,10 +51,18 @@ class Session : IDisposable
         return this;
     }
 
-    /// <summary>Ends the month: the turn button, its confirmation, and the turn's presentation.</summary>
-    public void NextTurn()
+    /// <summary>Ends the month: the turn button, its confirmation, and the turn's presentation until
+    /// the turn button is back (at most 20 seconds). Returns every screen seen meanwhile.</summary>
+    public string NextTurn()
     {
         Do("click NextTurn", "click TurnUI/ConfirmUI/Confirm", "wait 3");
+        string seen = Look();
+        for (int i = 0; i < 40 && !Look().Replace("\r", "").Contains("button UI Root/TurnUI/NextTurn\n"); i++)
+        {
+            Player.Run(0.5f);
+            seen += Look();
+        }
+        return seen;
     }
 
     /// <summary>A new program on the same data folder.</summary>

@@ -201,7 +201,8 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
 
-        public static bool multiTouchEnabled { get; set; }
+        /// <summary>On unless a script turns it off, as in the engine.</summary>
+        public static bool multiTouchEnabled { get; set; } = true;
 
         public static bool GetMouseButton(int button) { return button == 0 && s_down; }
 
@@ -235,6 +236,7 @@ namespace UnityEngine
             s_down = false;
             EndFrame();
             mousePosition = Vector3.zero;
+            multiTouchEnabled = true;
         }
     }
 

@@ -241,6 +241,11 @@ namespace UnityEngine
             {
                 mb.m_awoken = true;
                 Message(mb, "Awake");
+                // As the engine tells each object as it starts: the application is not paused.
+                if (!mb.m_destroyed)
+                {
+                    Invoke(mb, "OnApplicationPause", false);
+                }
             }
             bool enabled = mb.m_awoken && mb.isActiveAndEnabled && !mb.m_destroyed;
             if (enabled && !mb.m_onEnableCalled)
