@@ -256,36 +256,18 @@ static partial class Scenes
 
     // ------------------------------------------------------------------ data tables
 
-    /// <summary>The buildings drawn by a display prefab (each has an animation controller) in place of
-    /// the tile's sprite.</summary>
-    static readonly BuildType[] AnimatedBuildTypes =
-    {
-        BuildType.CoalMine, BuildType.GasWell, BuildType.CoalPlant, BuildType.LargeCoalPlant,
-        BuildType.GasTurbinePlant, BuildType.LargeGasTurbinePlant, BuildType.NuclearPlant,
-        BuildType.SmallSolarFarm, BuildType.SolarFarm, BuildType.LargeSolarFarm, BuildType.WindFarm,
-        BuildType.LargeWindFarm, BuildType.HydroPlant, BuildType.GeothermalPlant, BuildType.TidalPlant,
-        BuildType.PaperMill, BuildType.CoGenPaperMill, BuildType.CoGenFarmland, BuildType.TouristPark,
-        BuildType.AmusementPark, BuildType.SkiResort, BuildType.DolphinWatching, BuildType.Dock,
-    };
-
-    /// <summary>A sprite named after each base and build type, and the animated buildings' display prefabs.</summary>
+    /// <summary>A sprite named after each base and build type, and the display prefabs of the animated
+    /// grounds and buildings (GameSceneAnimations).</summary>
     static void DisplayData()
     {
         OperationObjectDisplayData display = Add<OperationObjectDisplayData>(Go("OperationObjectDisplayData"),
             "m_unknownSprite", new Sprite("unknown", 140, 100));
         Set(display, "m_baseTypeDisplayDatas", BaseTypes().Select(t =>
-            Elem(display, "m_baseTypeDisplayDatas", "baseType", t, "displaySprite", new Sprite(t.ToString(), 140, 100))).ToArray());
+            Elem(display, "m_baseTypeDisplayDatas", "baseType", t, "displaySprite", new Sprite(t.ToString(), 140, 100),
+                "displayPrefab", DisplayPrefab(t))).ToArray());
         Set(display, "m_buildTypeDisplayDatas", BuildTypes().Select(t =>
             Elem(display, "m_buildTypeDisplayDatas", "buildType", t, "displaySprite", new Sprite(t.ToString(), 140, 100),
-                "displayPrefab", AnimatedBuildTypes.Contains(t) ? DisplayPrefab(t.ToString()) : null)).ToArray());
-    }
-
-    /// <summary>A building's display prefab: its picture, over the tile.</summary>
-    static GameObject DisplayPrefab(string name)
-    {
-        GameObject prefab = Go(name);
-        prefab.AddComponent<SpriteRenderer>().sprite = new Sprite(name, 140, 160);
-        return Engine.MakeAsset(prefab);
+                "displayPrefab", DisplayPrefab(t))).ToArray());
     }
 
     /// <summary>Every base type, None aside.</summary>

@@ -308,7 +308,7 @@ class Player
                 {
                     sb.AppendLine("sprite " + path + ": " + ((UISprite)c).spriteName);
                 }
-                else if (c is SpriteRenderer && ((SpriteRenderer)c).sprite != null)
+                else if (c is SpriteRenderer && ((SpriteRenderer)c).enabled && ((SpriteRenderer)c).sprite != null)
                 {
                     SpriteRenderer sr = (SpriteRenderer)c;
                     sb.AppendLine("sprite " + path + ": " + sr.sprite.name + (sr.color.a < 1f ? string.Format(CultureInfo.InvariantCulture, " (alpha {0:0.00})", sr.color.a) : ""));

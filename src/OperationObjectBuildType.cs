@@ -1,13 +1,14 @@
 /// <summary>
 /// What stands on a tile. None (0) is bare ground, and Invalid is the same value, since the parser
 /// gives None for a name it does not know. The names are those of the XML data, the save files and
-/// the sprites; the parser looks at the values 0..64 only. Keep the names at 32 or fewer: .NET
-/// then prints 0 by its first name, None (with more names it may print Invalid).
+/// the sprites; the parser looks at the values 0..64 only. With more than 32 names .NET prints 0 by
+/// the second of its two names, so Invalid is declared first and 0 prints None (AnimationTests
+/// checks that a saved bare tile reads None).
 /// </summary>
 enum OperationObjectBuildType
 {
-    None = 0,
-    Invalid = None,
+    Invalid = 0,
+    None = Invalid,
 
     // nature, grown or planted, never built
     Forest,
@@ -23,14 +24,19 @@ enum OperationObjectBuildType
     GasPlatform,
 
     // power
+    SmallCoalPlant,
     CoalPlant,
     LargeCoalPlant,
+    SmallGasTurbinePlant,
     GasTurbinePlant,
     LargeGasTurbinePlant,
+    SmallNuclearPlant,
     NuclearPlant,
+    LargeNuclearPlant,
     SmallSolarFarm,
     SolarFarm,
     LargeSolarFarm,
+    SmallWindFarm,
     WindFarm,
     LargeWindFarm,
     HydroPlant,
@@ -41,6 +47,7 @@ enum OperationObjectBuildType
     PaperMill,
     CoGenPaperMill,
     CoGenFarmland,
+    CoGenRichFarmland,
 
     // tourism and trade
     TouristPark,
@@ -49,5 +56,7 @@ enum OperationObjectBuildType
     SkiResort,
     Stadium,
     DolphinWatching,
-    Dock
+    Dock,
+    MajorPort,
+    Airstrip
 }

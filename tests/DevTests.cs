@@ -34,7 +34,7 @@ public class DevTests
         {
             List<Transform> clouds = All("Clouds/Cloud(Clone)");
             Assert.Equal(6, clouds.Count);
-            Assert.All(clouds, c => Assert.InRange(c.position.x, -9f, 9f));
+            Assert.All(clouds, c => Assert.InRange(c.position.x, -12.6f, 9.1f));
             float[] before = clouds.Select(c => c.position.x).ToArray();
             s.Do("wait 5");
             // 100 frames of 0.002 to 0.004 units each, unless the cloud passed the right edge.

@@ -58,8 +58,7 @@ public class SoundTests
             Assert.Equal("new_turn 0.50", Effects());
 
             s.Do("swipe up", "wait 1");
-            string[] tiles = s.Look().Split('\n').Where(l => l.Contains("Scene1/Middleground/Tile(Clone)/Main:")).ToArray();
-            s.Do("tap Scene1/Middleground/Tile(Clone)/Main#" + (tiles.ToList().FindIndex(l => l.Trim().EndsWith(": Plain")) + 1));
+            s.Do("tap Scene1/Middleground/Tile(Clone)#3");
             Assert.Equal("tile_plain 0.50 playing", Effects());
         }
     }
