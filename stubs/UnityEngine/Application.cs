@@ -88,18 +88,10 @@ namespace UnityEngine
 
         public static float deltaTime { get; private set; }
 
-        public static float unscaledDeltaTime { get; private set; }
-
-        public static float realtimeSinceStartup { get; private set; }
-
         public static float timeScale { get; set; }
-
-        public static int frameCount { get { return Engine.FrameCount; } }
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
-            realtimeSinceStartup += dt;
             deltaTime = dt * timeScale;
             s_time += deltaTime;
         }
@@ -108,8 +100,6 @@ namespace UnityEngine
         {
             s_time = 0;
             deltaTime = 0f;
-            unscaledDeltaTime = 0f;
-            realtimeSinceStartup = 0f;
             timeScale = 1f;
         }
 
@@ -168,7 +158,6 @@ namespace UnityEngine
             Write("Exception: " + exception);
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public class TextAsset : Object
@@ -179,7 +168,6 @@ namespace UnityEngine
 
         public string text { get { return m_text; } }
 
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_text); } }
     }
 
     public static class Resources
@@ -244,20 +232,6 @@ namespace UnityEngine
 
         static string Get(string key) { string v; return Values.TryGetValue(key, out v) ? v : null; }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
-
         public static void SetString(string key, string value) { Set(key, value); }
 
         public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
@@ -299,32 +273,9 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip) { }
-    }
-
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute
     {
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menuName) { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

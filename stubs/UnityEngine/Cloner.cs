@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original)
         {
             if (original == null)
             {
@@ -33,14 +33,6 @@ namespace UnityEngine
                     {
                         CopyFields(from, (Component)pair.Value, map);
                     }
-                }
-                if (position.HasValue)
-                {
-                    copy.transform.position = position.Value;
-                }
-                if (rotation.HasValue)
-                {
-                    copy.transform.rotation = rotation.Value;
                 }
             }
             finally

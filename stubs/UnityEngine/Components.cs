@@ -100,10 +100,6 @@ namespace UnityEngine
 
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 
-        public bool mute { get; set; }
-
-        public float pitch { get; set; }
-
         public bool isPlaying
         {
             get
@@ -133,8 +129,6 @@ namespace UnityEngine
             m_playing = m_Clip != null;
             m_lastFrameTime = Time.time;
         }
-
-        public void PlayOneShot(AudioClip clip) { }
 
         public void Stop()
         {
@@ -188,7 +182,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1f, 1f);
         public Vector2 center;
     }
 

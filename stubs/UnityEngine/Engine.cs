@@ -628,18 +628,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, object routine)
-        {
-            foreach (Coroutine co in s_coroutines.ToArray())
-            {
-                if (co.m_owner == owner && (co == routine || co.m_routine == routine
-                    || (routine is string && co.m_routine.GetType().Name.Contains("<" + routine + ">"))))
-                {
-                    Finish(co);
-                }
-            }
-        }
-
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in s_coroutines.ToArray())
@@ -669,11 +657,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             s_invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_invokes.Any(e => ReferenceEquals(e.owner, owner) && e.method == method);
         }
 
         static void RunInvokes()

@@ -49,19 +49,12 @@ namespace UnityEngine
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
+        public static Object Instantiate(Object original) { return Cloner.Clone(original); }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 
         /// <summary>The object goes at the end of the frame (or after t seconds); until then it still compares non-null.</summary>
         public static void Destroy(Object obj) { Engine.QueueDestroy(obj, 0f); }
-
-        public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj, t); }
 
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
@@ -73,10 +66,6 @@ namespace UnityEngine
                 go.transform.root.gameObject.m_dontDestroyOnLoad = true;
             }
         }
-
-        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
@@ -185,7 +174,6 @@ namespace UnityEngine
             Engine.Refresh(this);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
 
         public Collider collider { get { return GetComponent<Collider>(); } }
 
@@ -236,18 +224,6 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                T c = t.m_gameObject.GetComponent<T>();
-                if (c != null)
-                {
-                    return c;
-                }
-            }
-            return default(T);
-        }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -302,14 +278,6 @@ namespace UnityEngine
             }
         }
 
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in m_transform.m_children.ToArray())
-            {
-                child.m_gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            }
-        }
 
         /// <summary>An active object by name, or by a path of names ("a/b").</summary>
         public static GameObject Find(string name)
@@ -324,14 +292,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.SceneObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
-        }
     }
 
     public class Component : Object
@@ -362,9 +322,7 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
 
-        public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
 
-        public bool CompareTag(string t) { return m_gameObject.tag == t; }
 
         public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
 
@@ -372,16 +330,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
 
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_gameObject.BroadcastMessage(methodName, value, options);
-        }
-    }
-
-    public enum Space
-    {
-        World,
-        Self,
     }
 
     public class Transform : Component, IEnumerable
@@ -445,28 +393,6 @@ namespace UnityEngine
 
         public Transform GetChild(int index) { return m_children[index]; }
 
-        public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
-
-        public void SetAsLastSibling()
-        {
-            if (m_parent != null)
-            {
-                m_parent.m_children.Remove(this);
-                m_parent.m_children.Add(this);
-            }
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_parent)
-            {
-                if (t == p)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
 
         /// <summary>A child by name, or by a path of names under this transform ("a/b").</summary>
         public Transform Find(string path)
@@ -483,7 +409,6 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string path) { return Find(path); }
 
         public IEnumerator GetEnumerator() { return m_children.ToList().GetEnumerator(); }
 
@@ -539,18 +464,6 @@ namespace UnityEngine
 
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        }
-
-        public void Rotate(Vector3 eulerAngles) { m_localRotation = m_localRotation * Quaternion.Euler(eulerAngles); }
-
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
-        public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
     }
 
     public class Behaviour : Component
@@ -581,37 +494,9 @@ namespace UnityEngine
         internal bool m_started;
         internal bool m_onEnableCalled;
 
-        public bool useGUILayout = true;
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo m = Engine.FindMethod(GetType(), methodName);
-            object[] args = m.GetParameters().Length == 0 ? new object[0] : new[] { value };
-            return StartCoroutine((IEnumerator)m.Invoke(this, args));
-        }
-
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine); }
-
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
-
-        public void StopCoroutine(string methodName) { Engine.StopCoroutine(this, methodName); }
-
-        public void StopAllCoroutines() { Engine.StopAllCoroutines(this); }
-
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }
