@@ -160,7 +160,7 @@ public class AnimationTests
             }
             Assert.Empty(displays.Keys.Except(moved).Select(d => d.name));
 
-            List<ABSTweenComponent> tweens = new List<ABSTweenComponent>((List<ABSTweenComponent>)Inspector.Get(Object.FindObjectOfType<Ani_Controller_Dock>(), "m_tweenComponents"));
+            List<ABSTweenComponent> tweens = new List<ABSTweenComponent>((List<ABSTweenComponent>)Inspector.Get(Object.FindObjectsOfType<Ani_Controller_Dock>()[0], "m_tweenComponents"));
             s.Do("tap Scene1/Middleground/Tile(Clone)#1", "tap Tile(Clone)/Button2", "click ConfirmUI/Dialog/Confirm");
             Assert.DoesNotContain("Dock(Clone)", s.Look());
             Assert.Equal(3, tweens.Count(t => t.destroyed));
