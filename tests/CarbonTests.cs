@@ -30,8 +30,6 @@ public class CarbonTests
         return s.Look().Replace("\r", "").Split('\n').Single(l => l.StartsWith(prefix)).Substring(prefix.Length);
     }
 
-    /// <summary>Ends the month and runs the game until the turn button is back (tips and the
-    /// settlement message can outlast the turn's settle time); returns every screen seen meanwhile.</summary>
     static int Nodes(Session s)
     {
         return s.Look().Split('\n').Count(l => l.StartsWith("sprite UI Root/MarketUI/PriceLine/PriceNode"));

@@ -6,19 +6,6 @@ using Xunit;
 /// and its statistics, and their saved state.</summary>
 public class EventTests
 {
-    /// <summary>Ends the month; returns every screen seen until the turn button is back.</summary>
-    static string Month(Session s)
-    {
-        s.Do("click NextTurn", "click TurnUI/ConfirmUI/Confirm");
-        string seen = "";
-        for (int i = 0; i < 30 && !s.Look().Replace("\r", "").Contains("button UI Root/TurnUI/NextTurn\n"); i++)
-        {
-            s.Do("wait 0.5");
-            seen += s.Look();
-        }
-        return seen;
-    }
-
     /// <summary>The screen with the event panel open on a tab (AllEvents, MarketEvents,
     /// EnvironmentEvents or NewsEvents); the panel is closed again after.</summary>
     static string Tab(Session s, string tab)
@@ -59,13 +46,13 @@ public class EventTests
         using (Session s = new Session(1280, 720, "EstateBoom.m_possibility=1", "IndustrialSewage.m_possibility=1").ToNewGame())
         {
             Build(s, 4);
-            Month(s);
+            s.NextTurn();
             Assert.Contains("A property boom filled the city's coffers.", Tab(s, "MarketEvents"));
             // 3000, less the mill, plus the boom's 500 and a month's income (200 to 300); perhaps
             // also a foreign trade's 300.
             Assert.InRange(float.Parse(Text(s.Look(), "InfoUI/Money")), 3000 - 400 + 500 + 200, 3000 - 400 + 500 + 300 + 300);
             Assert.DoesNotContain("paper mill", Tab(s, "EnvironmentEvents"));
-            Month(s);
+            s.NextTurn();
             Assert.Contains("The paper mill let dirty water into the river", Tab(s, "EnvironmentEvents"));
         }
     }
@@ -75,10 +62,10 @@ public class EventTests
     {
         using (Session s = new Session(1280, 720, "StrawberryFestival.m_possibility=1").ToNewGame())
         {
-            Month(s);
+            s.NextTurn();
             string february = Tab(s, "NewsEvents") + Tab(s, "AllEvents");
             Assert.DoesNotContain("strawberry", february);
-            Month(s);
+            s.NextTurn();
             string march = Tab(s, "NewsEvents") + Tab(s, "AllEvents");
             Assert.Contains("The strawberry festival brings visitors to the city.", march);
             float tourism = float.Parse(Text(february, "Population/Tourism"));
@@ -92,15 +79,15 @@ public class EventTests
         using (Session s = new Session().ToNewGame())
         {
             Build(s, 6);
-            Month(s);
-            Month(s);
-            Month(s);
+            s.NextTurn();
+            s.NextTurn();
+            s.NextTurn();
             Assert.Contains("The amusement park opened: people are happier for a few months.", Tab(s, "NewsEvents"));
             Assert.Contains("<DisneyAmusementPark current_effect_round_count=\"2\" />", Save(s));
             Continue(s);
-            Month(s);
+            s.NextTurn();
             Assert.Contains("<DisneyAmusementPark current_effect_round_count=\"1\" />", Save(s));
-            Month(s);
+            s.NextTurn();
             Assert.Contains("<DisneyAmusementPark current_effect_round_count=\"0\" />", Save(s));
         }
     }
@@ -112,11 +99,11 @@ public class EventTests
     {
         using (Session s = new Session(1280, 720, name + ".m_possibility=1", name + "." + condition).ToNewGame())
         {
-            Month(s);
-            Month(s);
+            s.NextTurn();
+            s.NextTurn();
             Assert.DoesNotContain(text, Tab(s, "NewsEvents"));
             int before = int.Parse(Text(Tab(s, "AllEvents"), "Population/People"));
-            Month(s);
+            s.NextTurn();
             string news = Tab(s, "NewsEvents");
             Assert.Contains(text, news);
             int moved = int.Parse(news.Substring(news.IndexOf(text) + text.Length).Split(' ')[0]);
@@ -138,7 +125,7 @@ public class EventTests
         using (Session s = new Session(1280, 720, name + ".m_possibility=1", name + "." + condition).ToNewGame())
         {
             Build(s, 7);
-            Month(s);
+            s.NextTurn();
             Assert.Contains(text, Tab(s, "NewsEvents"));
             Assert.Contains(saved, Save(s));
         }
@@ -149,14 +136,14 @@ public class EventTests
     {
         using (Session s = new Session(1280, 720, "BuildTouristPark.m_tourismThreshold=0").ToNewGame())
         {
-            Month(s);
+            s.NextTurn();
             Assert.Contains("Visitors are coming: you can now build a Tourist Park.", Tab(s, "NewsEvents"));
             Assert.Contains("<enabled_build_type type=\"TouristPark\" />", Save(s));
             s.Do("tap Tile(Clone)#3", "tap Button1");
             Assert.Contains("BuildInfo(Clone)/Name: Tourist Park", s.Look());
             s.Do("click BuildUI/Dialog/Cancel");
             Continue(s);
-            Month(s);
+            s.NextTurn();
             Assert.DoesNotContain("Tourist Park", Tab(s, "NewsEvents"));
         }
     }
@@ -166,10 +153,10 @@ public class EventTests
     {
         using (Session s = new Session(1280, 720, "Game.m_population=7990", "LowPriceRemind.m_lowPriceThreshold=100").ToNewGame())
         {
-            Assert.Contains("Your city has grown: it is now a Town.", Month(s));
+            Assert.Contains("Your city has grown: it is now a Town.", s.NextTurn());
             Assert.Contains("The city grew from Small Town to Town.", Tab(s, "NewsEvents"));
             Assert.Contains("Carbon allowances are cheap this month", Tab(s, "MarketEvents"));
-            Assert.DoesNotContain("Your city has grown", Month(s));
+            Assert.DoesNotContain("Your city has grown", s.NextTurn());
             Assert.DoesNotContain("Carbon allowances are cheap this month", Tab(s, "MarketEvents"));
         }
     }
@@ -180,10 +167,10 @@ public class EventTests
         using (Session s = new Session(1280, 720, "AutoProspect.m_possibility=1").ToNewGame())
         {
             Build(s, 3);
-            Month(s);
+            s.NextTurn();
             Assert.Contains("Surveyors found coal or gas under your land.", Tab(s, "NewsEvents"));
             Assert.Contains("has_prospected=\"True\" should_cleanup=\"False\" resource_type=\"Coal\"", Save(s));
-            Month(s);
+            s.NextTurn();
             Assert.Contains("The Wind Farm is finished.", Tab(s, "NewsEvents"));
         }
     }
@@ -194,7 +181,7 @@ public class EventTests
         using (Session s = new Session(1280, 720, "EstateBoom.m_possibility=1", "ForeignTradeRecovery.m_possibility=1",
             "LowPriceRemind.m_lowPriceThreshold=0").ToNewGame())
         {
-            Month(s);
+            s.NextTurn();
             int total = int.Parse(Text(s.Look(), "ModeUI/Event/Badge"));
             s.Do("click ModeUI/Event");
             string look = s.Look();
@@ -243,12 +230,12 @@ public class EventTests
         using (Session s = new Session(1280, 720, "HappiestCity.m_possibility=1", "HappiestCity.m_happinessThreshold=-1",
             "EstateBoom.m_possibility=1").ToNewGame())
         {
-            Month(s);
-            Month(s);
+            s.NextTurn();
+            s.NextTurn();
             Assert.Contains("<HappiestCity current_round_count=\"2\" />", Save(s));
             Continue(s);
             Assert.Contains("A property boom filled the city's coffers.", Tab(s, "MarketEvents"));
-            Month(s);
+            s.NextTurn();
             Assert.Contains("Voted the happiest city in the country", Tab(s, "NewsEvents"));
         }
     }

@@ -55,7 +55,7 @@ class Session : IDisposable
     /// the turn button is back (at most 20 seconds). Returns every screen seen meanwhile.</summary>
     public string NextTurn()
     {
-        Do("click NextTurn", "click TurnUI/ConfirmUI/Confirm", "wait 3");
+        Do("click NextTurn", "click TurnUI/ConfirmUI/Confirm");
         string seen = Look();
         for (int i = 0; i < 40 && !Look().Replace("\r", "").Contains("button UI Root/TurnUI/NextTurn\n"); i++)
         {

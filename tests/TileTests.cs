@@ -29,16 +29,6 @@ public class TileTests
         return new Session(1280, 720, quiet.Select(e => e + ".m_possibility=0").Concat(settings).ToArray()).ToNewGame();
     }
 
-    /// <summary>Ends the month, and waits out the tips and news it brings until the turn button is back.</summary>
-    static void EndMonth(Session s)
-    {
-        s.NextTurn();
-        for (int i = 0; i < 20 && !s.Look().Replace("\r", "").Contains("button UI Root/TurnUI/NextTurn\n"); i++)
-        {
-            s.Do("wait 1");
-        }
-    }
-
     [Fact]
     public void TappingATileOpensItsRingAndTappingElsewhereClosesIt()
     {
@@ -111,10 +101,10 @@ public class TileTests
             s.Do("click BuildUI/Dialog/ConfirmMoney");
             Assert.Contains("InfoUI/Money: 2550", s.Look());
             Assert.Contains("Tile(Clone)/State: building_state", s.Look());
-            EndMonth(s);
+            s.NextTurn();
             Assert.Equal("Building", Saved(s, 3, "state"));
             Assert.Equal("1", Saved(s, 3, "left_round_count"));
-            EndMonth(s);
+            s.NextTurn();
             Assert.Equal("GasTurbinePlant", Saved(s, 3, "build_type"));
             Assert.Contains("Tile(Clone)/GasTurbinePlant(Clone): GasTurbinePlant", s.Look());
             Assert.Contains("Tile(Clone)/New: new_marker", s.Look());
@@ -157,8 +147,8 @@ public class TileTests
             Assert.Contains("InfoUI/Money: 2990", s.Look());
             Assert.Contains("Tile(Clone)/Button2: plant_btn", s.Look());
             s.Do("tap City");
-            EndMonth(s);
-            EndMonth(s);
+            s.NextTurn();
+            s.NextTurn();
             Assert.Equal("True", Saved(s, 2, "has_prospected"));
             s.Do(TapTile(1, 2), "tap Tile(Clone)/Button0");
             Assert.Contains("Row0/Icon: coal_left", s.Look());
@@ -174,10 +164,10 @@ public class TileTests
         using (Session s = NewGame())
         {
             s.Do("swipe up", "swipe up", TapTile(3, 4), "tap Tile(Clone)/Button2", "click ConfirmUI/Dialog/Confirm");
-            EndMonth(s);
+            s.NextTurn();
             Assert.Equal("20", Saved(s, 14, "left_wood_count"));
             Assert.Equal("Logging", Saved(s, 14, "state"));
-            EndMonth(s);
+            s.NextTurn();
             Assert.Equal("None", Saved(s, 14, "build_type"));
             Assert.Equal("None", Saved(s, 14, "state"));
         }
@@ -190,9 +180,9 @@ public class TileTests
         {
             s.Do(TapTile(1, 3), "tap Tile(Clone)/Button3", "click ConfirmUI/Dialog/ConfirmMoney");
             Assert.Contains("InfoUI/Money: 2900", s.Look());
-            EndMonth(s);
+            s.NextTurn();
             Assert.Equal("Planting", Saved(s, 3, "state"));
-            EndMonth(s);
+            s.NextTurn();
             Assert.Equal("Forest", Saved(s, 3, "build_type"));
             Assert.InRange(int.Parse(Saved(s, 3, "left_wood_count")), 200, 500);
         }
@@ -209,7 +199,7 @@ public class TileTests
             s.Do("tap Tile(Clone)/Button1");
             Assert.Contains("ConfirmUI/Dialog/ConfirmMoney/Money: 50", s.Look());
             s.Do("click ConfirmUI/Dialog/ConfirmMoney");
-            EndMonth(s);
+            s.NextTurn();
             Assert.Equal("None", Saved(s, 1, "build_type"));
             Assert.Equal("False", Saved(s, 1, "should_cleanup"));
             Assert.Equal("0", Saved(s, 1, "current_power_influence"));
@@ -235,7 +225,7 @@ public class TileTests
             s.Do("click ConfirmUI/Dialog/Confirm", TapTile(1, 2), "tap Tile(Clone)/Button1");
             Assert.Contains("Nuclear Plant", s.Look());
             s.Do("click BuildUI/Dialog/Cancel", "tap City");
-            EndMonth(s);
+            s.NextTurn();
             Assert.Equal("None", Saved(s, 3, "state"));
             Assert.Equal(finished ? "Ruins" : "None", Saved(s, 3, "build_type"));
         }
@@ -247,7 +237,7 @@ public class TileTests
         using (Session s = NewGame())
         {
             Assert.Contains("InfoUI/Power: 0%", s.Look());
-            EndMonth(s);
+            s.NextTurn();
             Assert.DoesNotContain("InfoUI/Power: 0%", s.Look());
             Assert.Equal("510", Saved(s, 4, "left_wood_count"));
             Assert.Equal("61", Saved(s, 5, "left_wood_count"));
@@ -263,7 +253,7 @@ public class TileTests
         {
             s.Do(TapTile(1, 3), "tap Tile(Clone)/Button1", "click BuildUI/Dialog/ConfirmMoney");
             OperationObjectController.Singleton.UpdateLeftRoundCount(OperationObjectController.Singleton.OperationObjects[2], factor);
-            EndMonth(s);
+            s.NextTurn();
             Assert.Equal(state, Saved(s, 3, "state"));
             Assert.Equal(type, Saved(s, 3, "build_type"));
         }
