@@ -199,7 +199,8 @@ static partial class Scenes
             "m_resumeButton", Button(go, "Resume", "Resume"),
             "m_restartButton", Button(go, "Restart", "Main menu"),
             "m_musicSettingButton", Button(go, "Music", null, "music_off_btn"),
-            "m_soundSettingButton", Button(go, "Sound", null, "sounds_off_btn"));
+            "m_soundSettingButton", Button(go, "Sound", null, "sounds_off_btn"),
+            "m_settingButton", Button(go, "Setting", "Settings"));
     }
 
     /// <summary>Six score panels in a centring grid inside a scroll view; the confirm panel shows the

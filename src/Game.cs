@@ -363,6 +363,7 @@ class Game : MonoBehaviour, ISaveable
         m_menuUI.OnRestart += OnGameRestart;
         m_menuUI.OnMusicSetting += OnMusicSetting;
         m_menuUI.OnSoundSetting += OnSoundSetting;
+        m_menuUI.OnSetting += OnGameSetting;
 
         m_settingUI.OnShowEnd += OnGameSettingEnd;
 

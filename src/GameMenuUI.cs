@@ -15,6 +15,8 @@ class GameMenuUI : MonoBehaviour
     [SerializeField]
     private UIButton m_soundSettingButton;
     [SerializeField]
+    private UIButton m_settingButton;
+    [SerializeField]
     private string m_musicTurnedOnSprite = "music_on_btn";
     [SerializeField]
     private string m_musicTurnedOffSprite = "music_off_btn";
@@ -46,6 +48,11 @@ class GameMenuUI : MonoBehaviour
     /// </summary>
     public event Action<bool> OnSoundSetting;
 
+    /// <summary>
+    /// 设置
+    /// </summary>
+    public event Action OnSetting;
+
     void Start()
     {
         // A saved volume of 0 or less starts that toggle in the off state. The default of 1 means
@@ -69,6 +76,7 @@ class GameMenuUI : MonoBehaviour
         m_restartButton.onClick.Add(new EventDelegate(RestartCallback));
         m_musicSettingButton.onClick.Add(new EventDelegate(MusicSettingCallback));
         m_soundSettingButton.onClick.Add(new EventDelegate(SoundSettingCallback));
+        m_settingButton.onClick.Add(new EventDelegate(SettingCallback));
     }
 
     /// <summary>
@@ -100,6 +108,18 @@ class GameMenuUI : MonoBehaviour
         if (OnRestart != null)
         {
             OnRestart();
+        }
+    }
+
+    /// <summary>
+    /// 设置按钮回调
+    /// </summary>
+    void SettingCallback()
+    {
+        gameObject.SetActive(false);
+        if (OnSetting != null)
+        {
+            OnSetting();
         }
     }
 

@@ -117,6 +117,31 @@ public class GameTests
     }
 
     [Fact]
+    public void PauseMenuSettingOpensTheVolumeSliders()
+    {
+        using (Session s = new Session())
+        {
+            PlayerPrefs.SetFloat("music_volume", 0.8f);
+            s.ToNewGame();
+            s.Do("click MenuButton", "click MenuUI/Setting");
+            string look = s.Look();
+            Assert.DoesNotContain("MenuUI", look);
+            Assert.Contains("bar    UI Root/SettingUI/MusicVolume: 0.80", look);
+            s.Do("slide MusicVolume 0.3", "slide SoundVolume 0.5");
+            Assert.Contains("sound  SoundManager/Music: music (volume 0.30)", s.Look());
+            Assert.Equal("0.3", Session.Setting("music_volume"));
+
+            s.Do("click SettingUI/Close");
+            look = s.Look().Replace("\r", "");
+            Assert.DoesNotContain("SettingUI", look);
+            Assert.Contains("button UI Root/MenuButton\n", look);
+            Assert.Contains("UI Root/TurnUI/MonthNext: 2", s.NextTurn());
+            s.Do("swipe up", "wait 1", "tap Scene1/Middleground/Tile(Clone)#3");
+            Assert.Contains("tile_plain (volume 0.50)", s.Look());
+        }
+    }
+
+    [Fact]
     public void ContinueRestoresTheSavedGame()
     {
         using (Session s = new Session().ToNewGame())
