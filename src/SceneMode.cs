@@ -115,7 +115,7 @@ internal sealed class SceneManager : MonoBehaviour
     // 场景渲染对象缓存
     private List<Renderer> m_rendersCache = new List<Renderer>();
     // 场景管理器状态
-    private State m_state = State.Hided;
+    private State m_state = State.Showed;
 
     /// <summary>
     /// 场景管理器状态

@@ -81,17 +81,23 @@ public class GameTests
     {
         using (Session s = new Session().ToNewGame())
         {
+            // The map is hidden under each panel, the first one included, and back in Build mode.
+            const string map = "sprite SceneManager/Main/Background";
             s.Do("click ModeUI/Trade");
             Assert.Contains("UI Root/MarketUI/Title: Carbon market", s.Look());
+            Assert.DoesNotContain(map, s.Look());
             s.Do("click ModeUI/Card");
             Assert.DoesNotContain("MarketUI", s.Look());
             Assert.Contains("UI Root/CardUI/Title: Cards", s.Look());
+            Assert.DoesNotContain(map, s.Look());
             s.Do("click ModeUI/Event");
             Assert.DoesNotContain("CardUI", s.Look());
             Assert.Contains("UI Root/EventUI", s.Look());
+            Assert.DoesNotContain(map, s.Look());
             s.Do("click ModeUI/Construct");
             Assert.DoesNotContain("EventUI", s.Look());
             Assert.Contains("button UI Root/TurnUI/NextTurn\n", s.Look().Replace("\r", ""));
+            Assert.Contains(map, s.Look());
         }
     }
 
