@@ -1,5 +1,6 @@
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using System.Text;
 using System.Xml;
@@ -119,15 +120,13 @@ class GameRecordManager : MonoBehaviour
     {
         XmlElement e = doc.CreateElement("record");
         e.SetAttribute("player", record.Player);
-        // Numbers are written with ToString() using the current culture. Under a culture that uses
-        // a comma as the decimal separator, reading them back depends on how XmlUtil.GetAttrFloat
-        // parses them.
-        e.SetAttribute("happiness", record.Happiness.ToString());
-        e.SetAttribute("power_product", record.PowerProduct.ToString());
-        e.SetAttribute("power_cost", record.PowerCost.ToString());
-        e.SetAttribute("pollution", record.Pollution.ToString());
+        // Fractions are written with the invariant culture, as XmlUtil.GetAttrFloat reads them.
+        e.SetAttribute("happiness", record.Happiness.ToString(CultureInfo.InvariantCulture));
+        e.SetAttribute("power_product", record.PowerProduct.ToString(CultureInfo.InvariantCulture));
+        e.SetAttribute("power_cost", record.PowerCost.ToString(CultureInfo.InvariantCulture));
+        e.SetAttribute("pollution", record.Pollution.ToString(CultureInfo.InvariantCulture));
         e.SetAttribute("city_level", record.CityLevel.ToString());
-        e.SetAttribute("money", record.Money.ToString());
+        e.SetAttribute("money", record.Money.ToString(CultureInfo.InvariantCulture));
         e.SetAttribute("overall_score", record.OverallScore.ToString());
         e.SetAttribute("population_score", record.PopulationScore.ToString());
         e.SetAttribute("power_score", record.PowerScore.ToString());

@@ -580,7 +580,7 @@ internal class OperationObject : MonoBehaviour
 
         for (int i = 0; i < m_subobjects.Length; i++)
         {
-            if (m_subobjects[i].Enabled)
+            if (Enabled && m_subobjects[i].Enabled)
             {
                 m_subobjects[i].Touchable = true;
             }

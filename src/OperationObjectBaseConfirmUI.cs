@@ -117,7 +117,7 @@ class OperationObjectBaseConfirmUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads and writes only the confirm and cancel components; the money button is left as it is.
+    /// Reads the confirm component; writes the confirm, money confirm and cancel components.
     /// </summary>
     public bool Enabled
     {
@@ -125,6 +125,7 @@ class OperationObjectBaseConfirmUI : MonoBehaviour
         set
         {
             m_confirm.enabled = value;
+            m_confirmMoney.enabled = value;
             m_cancel.enabled = value;
         }
     }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using System.Text;
@@ -326,11 +327,11 @@ class OperationObjectConfig : MonoBehaviour
 
         ret.name = XmlUtil.GetAttrString(groundNode, "name");
         string posStr = XmlUtil.GetAttrString(groundNode, "position");
-        // Position is "x,y,z" with exactly three parts. float.Parse uses the current culture, so
-        // the separator and decimal format depend on the machine's locale.
+        // Position is "x,y,z" with exactly three parts, each read with the invariant culture, so a
+        // decimal point is read the same on every machine.
         string[] posCell = posStr.Split(',');
         AssertUtil.Assert(posCell.Length == 3);
-        ret.position = new Vector3(float.Parse(posCell[0]), float.Parse(posCell[1]), float.Parse(posCell[2]));
+        ret.position = new Vector3(float.Parse(posCell[0], CultureInfo.InvariantCulture), float.Parse(posCell[1], CultureInfo.InvariantCulture), float.Parse(posCell[2], CultureInfo.InvariantCulture));
 
         return ret;
     }
@@ -377,7 +378,7 @@ class OperationObjectConfig : MonoBehaviour
         string posStr = XmlUtil.GetAttrString(dataNode, "position");
         string[] posCell = posStr.Split(',');
         AssertUtil.Assert(posCell.Length == 3);
-        ret.position = new Vector3(float.Parse(posCell[0]), float.Parse(posCell[1]), float.Parse(posCell[2]));
+        ret.position = new Vector3(float.Parse(posCell[0], CultureInfo.InvariantCulture), float.Parse(posCell[1], CultureInfo.InvariantCulture), float.Parse(posCell[2], CultureInfo.InvariantCulture));
 
         // A missing or bad shadow_type is resolved by TryParseShadowType, not by an assert here.
         ret.shadowType = OperationObjectShadow.TryParseShadowType(XmlUtil.GetAttrString(dataNode, "shadow_type"));
@@ -488,12 +489,11 @@ class OperationObjectConfig : MonoBehaviour
     }
 
     /// <summary>
-    /// Formats with the current culture, which should match the locale float.Parse uses in
-    /// LoadGroundData, or the file will not read back.
+    /// Formats with the invariant culture, as LoadGroundData reads it back.
     /// </summary>
     string GetPositionString(Vector3 position)
     {
-        return string.Format("{0},{1},{2}", position.x, position.y, position.z);
+        return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", position.x, position.y, position.z);
     }
 
     [SerializeField]

@@ -296,7 +296,7 @@ internal class OperationObjectController : MonoBehaviour, ISaveable
 
                 // A type with MaxNum > 0 is limited game-wide. The count comes from Game's
                 // CurrentLimitBuildingTypes, which includes builds still under construction.
-                if (data.MaxNum > 0)
+                if (canAdd && data.MaxNum > 0)
                 {
                     if (GetCurrentBuildNum(buildTypes[i]) < data.MaxNum)
                     {
@@ -704,13 +704,13 @@ internal class OperationObjectController : MonoBehaviour, ISaveable
                 new OperationObjectDataUIInfo(OperationObjectDataUIType.TourismInfluence, influenceData.TourismInfluence + influenceCode.TourismInfluence));
         }
 
-        // For bush and forest tiles, the shown pollution comes from the remaining wood, for
-        // example 500 × 0.01 = 5, not from the type data.
+        // For bush and forest tiles, the shown pollution comes from the remaining wood, which
+        // cleans the air: for example -500 × 0.01 = -5, not from the type data.
         if (buildType == OperationObjectBuildType.Bush ||
             buildType == OperationObjectBuildType.Forest)
         {
             uiInfos.Add(
-                new OperationObjectDataUIInfo(OperationObjectDataUIType.PollutionInfluence, operationObject.Data.LeftWoodCount * m_woodToPollutionFactor + influenceCode.PollutionInfluence));
+                new OperationObjectDataUIInfo(OperationObjectDataUIType.PollutionInfluence, -operationObject.Data.LeftWoodCount * m_woodToPollutionFactor + influenceCode.PollutionInfluence));
         }
         else
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using UnityEngine;
@@ -363,9 +364,8 @@ class OperationObjectTypeData : MonoBehaviour, ISaveable
         string strPowerRange = baseTypeNode.GetAttrString("power_range");
         string[] splitPowerRange = strPowerRange.Split(new char[]{','});
         AssertUtil.Assert(splitPowerRange.Length == 2);
-        // float.Parse uses the current culture, so the separator expected inside each number
-        // depends on the device locale.
-        baseTypeData.powerInfluenceRange = new Vector2(float.Parse(splitPowerRange[0]), float.Parse(splitPowerRange[1]));
+        // Each number is read with the invariant culture, whatever the device locale.
+        baseTypeData.powerInfluenceRange = new Vector2(float.Parse(splitPowerRange[0], CultureInfo.InvariantCulture), float.Parse(splitPowerRange[1], CultureInfo.InvariantCulture));
 
         baseTypeData.tourismInfluence = baseTypeNode.GetAttrFloat("tourism");
         baseTypeData.pollutionInfluence = baseTypeNode.GetAttrFloat("pollution");
@@ -387,7 +387,7 @@ class OperationObjectTypeData : MonoBehaviour, ISaveable
         string strPowerRange = buildTypeNode.GetAttrString("power_range");
         string[] splitPowerRange = strPowerRange.Split(new char[]{','});
         AssertUtil.Assert(splitPowerRange.Length == 2);
-        buildTypeData.powerInfluenceRange = new Vector2(float.Parse(splitPowerRange[0]), float.Parse(splitPowerRange[1]));
+        buildTypeData.powerInfluenceRange = new Vector2(float.Parse(splitPowerRange[0], CultureInfo.InvariantCulture), float.Parse(splitPowerRange[1], CultureInfo.InvariantCulture));
 
         buildTypeData.tourismInfluence = buildTypeNode.GetAttrFloat("tourism");
         buildTypeData.pollutionInfluence = buildTypeNode.GetAttrFloat("pollution");

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -37,11 +38,11 @@ static class XmlUtil
     }
 
     /// <summary>
-    /// Parsed with the current culture, as the writers use ToString().
+    /// Parsed with the invariant culture, as the data files and the record writer use it.
     /// </summary>
     public static float GetAttrFloat(this XmlNode node, string name)
     {
-        return HasAttr(node, name) ? float.Parse(GetAttrString(node, name)) : 0f;
+        return HasAttr(node, name) ? float.Parse(GetAttrString(node, name), CultureInfo.InvariantCulture) : 0f;
     }
 
     public static bool GetAttrBool(this XmlNode node, string name)

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.IO;
 using UnityEngine;
@@ -178,19 +179,39 @@ public class GameTests
         }
     }
 
-    [Fact]
-    public void AWonGameSavesTheMapAndARecordThenShowsTheScores()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AWonGameSavesTheMapAndARecordThenShowsTheScores(bool commaDecimals)
     {
-        using (Session s = new Session(1280, 720, "Game.m_maxTurnCount=1").ToNewGame())
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        if (commaDecimals)
         {
-            s.Do("click NextTurn", "click TurnUI/ConfirmUI/Confirm", "wait 1");
-            Assert.Contains("Your term is over, and the city thrived!", s.Look());
-            s.Do("wait 4");
-            Assert.True(File.Exists(Path.Combine(s.DataPath, "Record", "game_config_1.xml")));
-            Assert.Contains("player=\"Ann\"", File.ReadAllText(Path.Combine(s.DataPath, "game_record.xml")));
-            Assert.Contains("UI Root/ScoreUI/ScoreView/Grid/Overall/Grade", s.Look());
-            s.Do("click ScoreUI/Dialog/Confirm");
-            Assert.Contains("[scene main_menu]", s.Output.Substring(s.Output.LastIndexOf("[scene rendering_scene]")));
+            // A device whose locale writes one and a half as 1,5.
+            CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            CultureInfo.CurrentCulture = comma;
+        }
+        try
+        {
+            using (Session s = new Session(1280, 720, "Game.m_maxTurnCount=1").ToNewGame())
+            {
+                s.Do("click NextTurn", "click TurnUI/ConfirmUI/Confirm", "wait 1");
+                Assert.Contains("Your term is over, and the city thrived!", s.Look());
+                s.Do("wait 4");
+                Assert.Contains("position=\"-1.5,0,0\"", File.ReadAllText(Path.Combine(s.DataPath, "Record", "game_config_1.xml")));
+                string record = File.ReadAllText(Path.Combine(s.DataPath, "game_record.xml"));
+                Assert.Contains("player=\"Ann\"", record);
+                Assert.Contains("city_level=\"1\"", record);
+                Assert.Contains("UI Root/ScoreUI/ScoreView/Grid/Overall/Grade", s.Look());
+                s.Do("click ScoreUI/Dialog/Confirm");
+                Assert.Contains("[scene main_menu]", s.Output.Substring(s.Output.LastIndexOf("[scene rendering_scene]")));
+            }
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
         }
     }
 

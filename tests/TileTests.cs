@@ -82,7 +82,7 @@ public class TileTests
             Assert.Contains("InformationUI/Card/Name: Forest", look);
             Assert.Contains("InformationUI/Dialog/Info: Trees that clean the air.", look);
             Assert.Contains("Row0/Value: 0.0005", look);
-            Assert.Contains("Row1/Value: 5.0", look);
+            Assert.Contains("Row1/Value: -5.0", look);
             Assert.Contains("Row2/Icon: wood_left", look);
             Assert.Contains("Row2/Value: 500", look);
             s.Do("click InformationUI/Dialog/Confirm");
