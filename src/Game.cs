@@ -483,6 +483,7 @@ class Game : MonoBehaviour, ISaveable
 
         m_scoreUI.gameObject.SetActive(false);
 
+        m_infoUI.enabled = true;
         TouchManager.Singleton.Scrollable = true;
         m_gameMessageUI.gameObject.SetActive(true);
         m_detailScoreButton.gameObject.SetActive(true);
@@ -2001,7 +2002,7 @@ class Game : MonoBehaviour, ISaveable
         {
             OperationObjectBuildType buildType = OperationObjectTypeHelper.ParseBuildType(pair.Key);
             m_currentLimitBuildingTypes.Add(buildType, new List<OperationObject>());
-            string[] objectIndexList = pair.Value.Split(new char[] { ';' });
+            string[] objectIndexList = pair.Value.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < objectIndexList.Length; i++)
             {
                 int objectIndex = int.Parse(objectIndexList[i]);

@@ -145,8 +145,6 @@ class MainMenuUI : MonoBehaviour
             isDisplayEnd = true;
         };
 
-        // This handler is never removed, so each opening adds another one to OnCancel; earlier
-        // copies only set flags of coroutines that have already finished.
         m_gameTutorialUI.OnCancel += showEnd;
 
         m_gameTutorialUI.gameObject.SetActive(true);
@@ -156,6 +154,7 @@ class MainMenuUI : MonoBehaviour
             yield return null;
         }
 
+        m_gameTutorialUI.OnCancel -= showEnd;
         m_gameTutorialUI.gameObject.SetActive(false);
 
         EnableButtons(true);

@@ -76,6 +76,7 @@ class SceneCaptureManager : MonoBehaviour
             }
             File.WriteAllBytes(captureFolder + "/SceneCapture.png", texture.EncodeToPNG());
 
+            DestroyImmediate(texture);
             RenderTexture.active = oriRT;
         }
         m_sceneCaptureCamera.gameObject.SetActive(false);

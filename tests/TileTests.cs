@@ -228,6 +228,10 @@ public class TileTests
             s.NextTurn();
             Assert.Equal("None", Saved(s, 3, "state"));
             Assert.Equal(finished ? "Ruins" : "None", Saved(s, 3, "build_type"));
+            s.Restart();
+            s.ToMainMenu();
+            s.Do("click Continue", "wait 6", TapTile(1, 2), "tap Tile(Clone)/Button1");
+            Assert.Contains("Nuclear Plant", s.Look());
         }
     }
 
