@@ -35,7 +35,6 @@ static partial class Scenes
         CardEvent<Environment5>(go, drawn);
         CardEvent<Environment7>(go, drawn);
         CardEvent<Garbage4>(go, drawn);
-        CardEvent<Garbage10>(go, drawn);
         CardEvent<Power3>(go, drawn, "m_scoreThreshold", 60);
         CardEvent<Traffic4>(go, drawn, "m_scoreThreshold", 60);
         CardEvent<Office5>(go, drawn, "m_scoreThreshold", 60);
@@ -44,6 +43,7 @@ static partial class Scenes
         CardEvent<Water8>(go, drawn, "m_scoreThreshold", 70);
         CardEvent<Environment9>(go, drawn, "m_scoreThreshold", 70);
         CardEvent<Garbage3>(go, drawn, "m_scoreThreshold", 70);
+        CardEvent<Garbage10>(go, drawn, "m_scoreThreshold", 70);
         CardEvent<Traffic10>(go, drawn, "m_scoreThreshold", 80);
         CardEvent<Office8>(go, drawn, "m_scoreThreshold", 80);
         CardEvent<Water9>(go, drawn, "m_scoreThreshold", 80);

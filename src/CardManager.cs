@@ -94,9 +94,8 @@ class CardManager : MonoBehaviour
     /// </summary>
     void CheckData()
     {
-        // Stops one short because the inner loop compares each card with all later ones, so the
-        // last card is not checked for Unknown type or a non-positive id.
-        for (int i = 0; i < m_cards.Length - 1; ++i)
+        // The inner loop compares each card with all later ones.
+        for (int i = 0; i < m_cards.Length; ++i)
         {
             if (m_cards[i].type == CardType.Unknown || m_cards[i].id <= 0)
             {
@@ -253,9 +252,11 @@ class CardManager : MonoBehaviour
         AssertUtil.Assert(card != null);
         card.Enabled = enable;
 
-        // Added even when enable is false, and again if the card was already listed, so the
-        // indicator counts every call.
-        m_currentEnabledCards.Add(card);
+        // Only an enabled card not yet listed counts for the new-card indicators.
+        if (enable && !m_currentEnabledCards.Contains(card))
+        {
+            m_currentEnabledCards.Add(card);
+        }
 
         // Writes the whole card file on every call.
         Save();

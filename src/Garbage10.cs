@@ -6,6 +6,12 @@ using UnityEngine;
 class Garbage10 : CardEvent
 {
     /// <summary>
+    /// Overall score needed at the moment of winning; the comparison is inclusive.
+    /// </summary>
+    [SerializeField]
+    private int m_scoreThreshold;
+
+    /// <summary>
     /// Format string for the description; {0} is replaced with the card's name.
     /// </summary>
     [SerializeField]
@@ -17,7 +23,6 @@ class Garbage10 : CardEvent
     /// </summary>
     public override void OnEnabled()
     {
-        // There is no threshold field here: any win requests the trigger.
         Game.Singleton.OnGameWinEvent += OnGameWinEvent;
     }
 
@@ -56,8 +61,11 @@ class Garbage10 : CardEvent
     /// </summary>
     private void OnGameWinEvent()
     {
-        // Every win sends a request with no condition, so the card needs no saved state.
-        EventManager.Singleton.RequestEventTrigger(this);
+        // The card is checked only on a win, so it needs no saved state.
+        if (GameScore.Singleton.OverallScore >= m_scoreThreshold)
+        {
+            EventManager.Singleton.RequestEventTrigger(this);
+        }
     }
     public override void OnSave(ConfigDataContainer data)
     {

@@ -48,6 +48,7 @@ class IndustrialElectricityConsumption : Event
                     {
                         EventManager.Singleton.OnEventTrigger(this);
                     }
+                    return;
                 }
             }
         }

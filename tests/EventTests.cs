@@ -222,6 +222,30 @@ public class EventTests
             Assert.Equal(3, requested.Count(card => cards.Contains(
                 "type=\"" + card.Split(' ')[0] + "\" id=\"" + card.Split(' ')[1] + "\" enable=\"true\"")));
         }
+        // With every request drawn, a win scoring 0 brings the cards of any win but none that asks
+        // for an overall score.
+        using (Session s = new Session(1280, 720, "Game.m_maxTurnCount=1", "EventManager.m_requestTriggerEventCountThreshold=100").ToNewGame())
+        {
+            s.Do("click NextTurn", "click TurnUI/ConfirmUI/Confirm", "wait 5");
+            string cards = File.ReadAllText(Path.Combine(s.DataPath, "card_config.xml"));
+            Assert.Contains("type=\"Garbage\" id=\"4\" enable=\"true\"", cards);
+            Assert.Contains("type=\"Garbage\" id=\"10\" enable=\"false\"", cards);
+        }
+    }
+
+    [Fact]
+    public void IndustryAtItsThresholdRaisesThePowerCostOnceAMonth()
+    {
+        using (Session s = new Session(1280, 720, "IndustrialElectricityConsumption.m_possibility=1",
+            "IndustrialElectricityConsumption.m_industrialCountThreshold=1").ToNewGame())
+        {
+            Build(s, 4);
+            s.Do("tap Tile(Clone)#2", "tap Button1", "drag BuildUI/ScrollView -1600 0", "click BuildUI/Dialog/ConfirmMoney");
+            s.NextTurn();
+            s.NextTurn();
+            string market = Tab(s, "MarketEvents");
+            Assert.Equal(1, market.Split("Industry is working flat out").Length - 1);
+        }
     }
 
     [Fact]
