@@ -114,9 +114,9 @@ public class Ani_Controller_Mountain : MonoBehaviour
             // With moveDis = 3 it ends between -1.5 and -1.2.
             cloudNpcGroup[i].transform.localPosition = new Vector3(Random.Range(moveDis * 0.5f, moveDis * 0.6f), randomHeight, 0f);
 
-            // Clouds are staggered by t_interval with up to 2 s of jitter. The delay is inside the
-            // looping sequence, so it repeats on every cycle.
-            float t_delayStart = (float)i * t_interval + Random.Range(-2f, 2f);
+            // Clouds are staggered by t_interval with up to 2 s of jitter, never below zero. The
+            // delay is inside the looping sequence, so it repeats on every cycle.
+            float t_delayStart = Mathf.Max(0f, (float)i * t_interval + Random.Range(-2f, 2f));
             // Each cloud's duration is 0.6 to 1 times t_total, 72 to 120 s with the defaults. So
             // t_in + t_out must stay within 0.6*t_total.
             float t_total_2 = t_total * (float)(Random.Range(0.6f, 1f));

@@ -28,8 +28,7 @@ public class Ani_Controller_SkiField : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		// Only tweens added to this list are killed here, so any tween left out of it keeps
-		// running after the unit is gone.
+		// Every tween this unit starts is in this list.
 		for (var i = 0; i < m_tweenComponents.Count; i++) {
 			HOTween.Kill (m_tweenComponents [i]);
 		}
@@ -80,12 +79,13 @@ public class Ani_Controller_SkiField : MonoBehaviour {
 		float tDis = 0.1f;
 		
 		Sequence sequenceDis = new Sequence (new SequenceParms ().Loops (-1, LoopType.Restart));
-		// Offsets the fade by the same delay as the move; because the move repeats that delay on
-		// the way back, the two no longer share one period once t_delayCage is above zero.
+		// Offsets the fade by the same delay as the move; the move repeats that delay on the way
+		// back, so the fade waits it out again and both keep a period of 2 × (t_delayCage + t_cageMove).
 		sequenceDis.AppendInterval (t_delayCage);
 		sequenceDis.AppendInterval (t_cageMove);
 		sequenceDis.Append (HOTween.To(cage_2.GetComponent<SpriteRenderer>(), tDis, new TweenParms().Prop ("color", new Color(1f, 1f, 1f, 0.5f)).Ease (EaseType.EaseInOutQuad)));
 		sequenceDis.AppendInterval (t_cageMove - tDis);
+		sequenceDis.AppendInterval (t_delayCage);
 		
 		sequence.Play ();
 		m_tweenComponents.Add (sequence);
@@ -109,6 +109,7 @@ public class Ani_Controller_SkiField : MonoBehaviour {
 		sequenceDis.AppendInterval (t_cageMove);
 		sequenceDis.Append (HOTween.To(cage_3.GetComponent<SpriteRenderer>(), tDis, new TweenParms().Prop ("color", new Color(1f, 1f, 1f, 0.5f)).Ease (EaseType.EaseInOutQuad)));
 		sequenceDis.AppendInterval (t_cageMove - tDis);
+		sequenceDis.AppendInterval (t_delayCage * 2f);
 		
 		sequence.Play ();
 		m_tweenComponents.Add (sequence);
@@ -119,8 +120,7 @@ public class Ani_Controller_SkiField : MonoBehaviour {
 	void PeopleTween()
 	{
 		PlugVector3Path path = people.GetComponent<HOPath>().MakePlugVector3Path().Is2D(false);
-		// This looping move is never added to m_tweenComponents, so OnDestroy does not kill it.
-		HOTween.To (people.transform, t_peopleMove, new TweenParms ().Prop ("localPosition", path).Ease (EaseType.EaseInOutQuad).Loops (-1, LoopType.Restart));
+		m_tweenComponents.Add (HOTween.To (people.transform, t_peopleMove, new TweenParms ().Prop ("localPosition", path).Ease (EaseType.EaseInOutQuad).Loops (-1, LoopType.Restart)));
 
 		Sequence sequenceDis = new Sequence (new SequenceParms ().Loops (-1, LoopType.Restart));
 		sequenceDis.AppendInterval (t_people_1);
